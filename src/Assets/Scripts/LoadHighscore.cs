@@ -1,7 +1,4 @@
 using UnityEngine;
-using System;
-using System.Runtime.Serialization;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using UnityEngine.UI;
 
@@ -17,11 +14,10 @@ public class LoadHighscore : MonoBehaviour {
 
         if (File.Exists(Application.persistentDataPath + "/GameData.dat"))
         {
-            BinaryFormatter bf = new BinaryFormatter();
-            bf.Binder = new ScoreOnlyBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/GameData.dat", FileMode.Open);
+            BinaryReader reader = new BinaryReader(file);
 
-            int score = (int)bf.Deserialize(file);
+            int score = reader.ReadInt32();
             file.Close();
 
             hsText.text = "Current Highscore:\n " + score.ToString();
@@ -30,18 +26,6 @@ public class LoadHighscore : MonoBehaviour {
         else
         {
             hsText.text = "No Highscore Recorded";
-        }
-    }
-
-    private sealed class ScoreOnlyBinder : SerializationBinder
-    {
-        public override Type BindToType(string assemblyName, string typeName)
-        {
-            if (typeName == typeof(int).FullName)
-            {
-                return typeof(int);
-            }
-            throw new SerializationException("Unexpected type in save data: " + typeName);
         }
     }
 }
