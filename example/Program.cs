@@ -69,7 +69,8 @@ public static class Scenes {
 
 		// Blank placeholder sprites named after the number each value shows, and each value's score:
 		// values 0-17, as a 16-cell board can't build more.
-		List<Sprite> sprites = Enumerable.Range(0, 18).Select(v => new Sprite { name = (2 << v).ToString() }).ToList();
+		List<int> shown = Enumerable.Range(0, 18).Select(v => 2 << v).ToList();
+		List<Sprite> sprites = shown.Select(n => new Sprite { name = n.ToString() }).ToList();
 		GameObject tile = new GameObject("Tile", false);
 		tile.AddComponent<TileClass>().sprites = sprites;
 		tile.AddComponent<SpriteRenderer>().bounds.extents = new Vector3(32, 32, 0);
@@ -81,7 +82,7 @@ public static class Scenes {
 		manager.Tile = tile;
 		manager.curScoreText = new GameObject("ScoreText").AddComponent<Text>();
 		manager.highscoreText = new GameObject("GameOverHighscore").AddComponent<Text>();
-		manager.scoreList = Enumerable.Range(0, 18).Select(v => 2 << v).ToList();
+		manager.scoreList = shown;
 		manager.moveableList = new List<GameObject>();
 		new GameObject("UserInputHandler").AddComponent<UserInputHandler>();
 		GameObject gameOver = new GameObject("GameOver");
@@ -111,8 +112,8 @@ public static class Scenes {
 
 	public static void Print() {
 		Console.WriteLine("== " + SceneManager.sceneName);
-		foreach (GameObject o in SceneManager.objects.Where(o => o.GetComponent<Text>() != null)) {
-			Console.WriteLine(o.name + ": " + o.GetComponent<Text>().text);
+		foreach (Text text in SceneManager.objects.Select(o => o.GetComponent<Text>()).Where(t => t != null)) {
+			Console.WriteLine(text.gameObject.name + ": " + text.text);
 		}
 		GameObject next = GameObject.Find("NextTile");
 		if (next == null) {
