@@ -25,7 +25,7 @@ public class GameManager : MonoBehaviour {
     public Text               highscoreText;
     public GameObject[]       tilesForGameover;
     private bool              needTileCount;
-    private int               highscoreString;
+    private int               savedHighscore;
     private bool              checkOnce;
 
     /*
@@ -167,7 +167,7 @@ public class GameManager : MonoBehaviour {
 		isGameOver = true;
         int score = ScoreCalc();
         curScoreText.text = ScoreCalc().ToString();
-        highscoreText.text = FindHighscore(score, highscoreString);
+        highscoreText.text = FindHighscore(score, savedHighscore);
 	}
 
 	/*
@@ -649,7 +649,7 @@ public class GameManager : MonoBehaviour {
 		deltaFactor = 1;
 		deltaFactorX = .5f; // x direction normalized speed was lower than Y, increased
 
-		highscoreString = Load();
+		savedHighscore = Load();
 
 		needTileCount = true;
 		// initialize the game data
@@ -675,7 +675,7 @@ public class GameManager : MonoBehaviour {
                     int score = ScoreCalc();
 					Debug.Log("Score: " + ScoreCalc());
 		            curScoreText.text = "Score:\n " + ScoreCalc().ToString();
-		            highscoreText.text = FindHighscore(score, highscoreString);
+		            highscoreText.text = FindHighscore(score, savedHighscore);
 		        }
 		        needTileCount = false;	
 		    }
