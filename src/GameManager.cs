@@ -50,8 +50,8 @@ public class GameManager : MonoBehaviour {
         tileX = Tile.GetComponent<SpriteRenderer>().bounds.extents.x;
         tileY = Tile.GetComponent<SpriteRenderer>().bounds.extents.y;
 
-        float startY = base.gameObject.transform.position.y + (tileY + spacing) * 1.5f;
-        float tmpstartX = base.gameObject.transform.position.x - (tileX + spacing) * 1.5f;
+        float startY = gameObject.transform.position.y + (tileY + spacing) * 1.5f;
+        float tmpstartX = gameObject.transform.position.x - (tileX + spacing) * 1.5f;
         float startX = tmpstartX;
         
         for (int i = 0; i < 16; i++) {
@@ -206,8 +206,7 @@ public class GameManager : MonoBehaviour {
 			fileStream.Close();
 			return highscore; 
 		} else {
-			int highscore = -1;
-			return highscore;
+			return -1;
 		}
 	}
 
@@ -483,7 +482,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void PanEnd(Touch t) {
-		if ((moveableList.Count != 0)) {
+		if (moveableList.Count != 0) {
 			if (moveableList[0].transform.position.y > moveableList[0].GetComponent<TileClass>().startY + moveFactorY/2 ||
 				moveableList[0].transform.position.x > moveableList[0].GetComponent<TileClass>().startX + moveFactorX/2 ||
 				moveableList[0].transform.position.y < moveableList[0].GetComponent<TileClass>().startY - moveFactorY/2 ||

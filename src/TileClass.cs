@@ -27,7 +27,7 @@ public class TileClass : MonoBehaviour
 		int val;
 		do {val = Random.Range(0,3);} while (val == tileValue);
 		tileValue = val;
-		gameObject.GetComponent<TileClass>().ChangeSprite(tileValue);
+		ChangeSprite(tileValue);
 	}
 
 	public void DestroySelf() {
