@@ -35,8 +35,8 @@ public class GameManager : MonoBehaviour {
      * Inputs:
      * 		positions
      * 		-A list of size 16 where the index of a location corresponds to the 
-     * 		 location of a tile in a board 1 (Do not say objects to their position)
-     * 		 2 Assert (Create them and assign them a location).
+     * 		 location of a tile in the board. No object is moved here: tiles are
+     * 		 created later and given these locations.
      * 
      * 		-Tile 
      * 		-A reference to the "Tile" prefab, which represents the game tile that you want
